@@ -39,7 +39,7 @@ public static class Program
         var script = (Component)Object.FindObjectOfType<Main_Menu>() ?? Object.FindObjectOfType<Level_Manager>();
         if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
             Engine.Run(seconds);
-        else if (Click(line, words, player))
+        else if (Click(line, words, script, player))
             Engine.Frame();
         else
             System.Console.WriteLine("no such action here: " + line);
@@ -47,14 +47,15 @@ public static class Program
         if (script == null) Engine.Frame();
     }
 
-    static bool Click(string line, string[] words, Collider player)
+    static bool Click(string line, string[] words, Component script, Collider player)
     {
+        var level = words.Length == 2 && words[0] == "Levels" ? Scenes.LevelButtons.FirstOrDefault(b => b != null && b.name == words[1]) : null;
         if (Buttons.Contains(line))
-            ((Component)Object.FindObjectOfType<Main_Menu>() ?? Object.FindObjectOfType<Level_Manager>()).SendMessage(line);
-        else if (words.Length == 2 && words[0] == "Levels" && Scenes.LevelButtons.Any(b => b != null && b.name == words[1]))
+            script.SendMessage(line);
+        else if (level != null)
         {
-            EventSystem.current.currentSelectedGameObject = Scenes.LevelButtons.First(b => b.name == words[1]);
-            Object.FindObjectOfType<Main_Menu>().SendMessage("Levels");
+            EventSystem.current.currentSelectedGameObject = level;
+            script.SendMessage("Levels");
         }
         else if (line == "finish" && player != null)
             Object.FindObjectOfType<Level_Complete>().SendMessage("OnTriggerEnter", player);
