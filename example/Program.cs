@@ -75,13 +75,14 @@ public static class Program
     {
         var menu = Object.FindObjectOfType<Main_Menu>();
         var race = Object.FindObjectOfType<Level_Manager>();
-        var texts = menu != null ? "Money " + menu.Money.text : "Startimage " + (race.Startimage != null ? race.Startimage.text : "-");
-        var bodies = menu != null ? Body(menu.playercar) + " " + Body(menu.Enemycar) : Body(race.playerbody) + " " + Body(race.Enemybody);
         var patrol = Object.FindObjectOfType<agentpetroling>();
+        var scene = menu != null
+            ? $"Money {menu.Money.text} | cars {Body(menu.playercar)} {Body(menu.Enemycar)}"
+            : $"Startimage {(race.Startimage != null ? race.Startimage.text : "-")} | cars {Body(race.playerbody)} {Body(race.Enemybody)}" +
+              $" | patrol at {patrol.transform.position} for point {patrol.destPoint}" +
+              $" | sparks {Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name == "Sparks(Clone)")}";
         return $"scene {Application.loadedLevel} | active: {string.Join(" ", Scenes.Shown.Where(g => g != null && g.activeInHierarchy).Select(g => g.name))}" +
-            $" | {texts} | cars {bodies}" + (patrol != null ? $" | patrol at {patrol.transform.position} for point {patrol.destPoint}" : "") +
-            (race != null ? $" | sparks {Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name == "Sparks(Clone)")}" : "") +
-            $" | timeScale {Time.timeScale} | prefs {string.Join(" ", PlayerPrefs.Saved.Select(p => p.Key + "=" + p.Value))}" +
+            $" | {scene} | timeScale {Time.timeScale} | prefs {string.Join(" ", PlayerPrefs.Saved.Select(p => p.Key + "=" + p.Value))}" +
             $" | banners {string.Join(" ", Admob.Instance().Banners)} native {string.Join(" ", Admob.Instance().NativeBanners)}";
     }
 
