@@ -62,7 +62,7 @@ public static class Program
         else if (line == "slowmo" && player != null)
             Object.FindObjectOfType<Camerangles>()?.SendMessage("OnTriggerEnter", player);
         else if (line == "snap" && player != null)
-            Object.FindObjectOfType<OnJointBreaks>().SendMessage("OnJointBreak", 1000f);
+            Engine.Break(Object.FindObjectOfType<CharacterJoint>(), 1000f);
         else if (line == "hit" && player != null)
             Object.FindObjectOfType<OnJointBreaks>().SendMessage("OnCollisionEnter", new Collision());
         else

@@ -31,7 +31,6 @@ public class ECB : MonoBehaviour {
                 Parts[i].gameObject.GetComponent<Transform>().Rotate(new Vector3(transform.rotation.x + Random.Range(90, 360), transform.rotation.y, transform.rotation.z));
 
             }
-            Eblast = false;
             Destroy(gameObject);
         }
     }

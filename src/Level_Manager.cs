@@ -447,19 +447,22 @@ public class Level_Manager : MonoBehaviour {
 
     public void Pause()
     {
-        if (Advertisement.IsReady())
+        if (PlayerPrefs.GetInt("Ads") != 1)
         {
-            Advertisement.Show();
-        }
-        else if (Heyzap.HZInterstitialAd.IsAvailable())
-        {
-            Heyzap.HZInterstitialAd.Show();
-            Heyzap.HZInterstitialAd.Fetch();
-        }
-        else
-        {
-            StartApp.StartAppWrapper.showAd();
-            StartApp.StartAppWrapper.loadAd();
+            if (Advertisement.IsReady())
+            {
+                Advertisement.Show();
+            }
+            else if (Heyzap.HZInterstitialAd.IsAvailable())
+            {
+                Heyzap.HZInterstitialAd.Show();
+                Heyzap.HZInterstitialAd.Fetch();
+            }
+            else
+            {
+                StartApp.StartAppWrapper.showAd();
+                StartApp.StartAppWrapper.loadAd();
+            }
         }
 
         // Near zero instead of zero: physics and scaled waits crawl, so a 1 s wait would take
@@ -469,10 +472,13 @@ public class Level_Manager : MonoBehaviour {
         PlayerPrefs.SetInt("Sound", 1);
 
         // Resume removes exactly these four keys.
-        admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_LEFT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "P");
-        admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_RIGHT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "P1");
-        admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_LEFT, 0, "BP");
-        admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_RIGHT, 0, "BP1");
+        if (PlayerPrefs.GetInt("Ads") != 1)
+        {
+            admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_LEFT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "P");
+            admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_RIGHT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "P1");
+            admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_LEFT, 0, "BP");
+            admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_RIGHT, 0, "BP1");
+        }
     }
 
     public void Resume()

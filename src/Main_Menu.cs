@@ -97,7 +97,9 @@ public class Main_Menu : MonoBehaviour {
 
 		StartAppWrapper.init();
 		StartAppWrapper.loadAd ();
-		StartAppWrapper.showSplash ();
+		if (PlayerPrefs.GetInt ("Ads") != 1) {
+			StartAppWrapper.showSplash ();
+		}
 
 
 
@@ -172,7 +174,9 @@ public class Main_Menu : MonoBehaviour {
 		Admob.Instance().removeNativeBanner ("LN");
 		Admob.Instance().removeBanner ("BM");
 
-		Admob.Instance().showBannerRelative (AdSize.Banner, AdPosition.TOP_CENTER, 0, "BC");
+		if (PlayerPrefs.GetInt ("Ads") != 1) {
+			Admob.Instance().showBannerRelative (AdSize.Banner, AdPosition.TOP_CENTER, 0, "BC");
+		}
 
 		MainPanel.SetActive(false);
 		CarSelectionPanel.SetActive(true);
@@ -181,6 +185,8 @@ public class Main_Menu : MonoBehaviour {
 
 		PlayerPrefs.SetInt("Player",1);
 		PlayerPrefs.SetInt("Enemy",1);
+		carno = 2;
+		Ecarno = 2;
 		// Car n uses Pcars[n-1] for material 0 and Pcars[n+3] for material 1. For example, car 3
 		// uses Pcars[2] and Pcars[6], so Pcars needs 8 entries. sharedMaterials edits the material
 		// asset itself, so every renderer sharing it changes too.
@@ -359,14 +365,14 @@ public class Main_Menu : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The selected button's GameObject name is saved as "Level". That button must still be
-	/// selected when the 4 s wait ends, because currentSelectedGameObject is read only then.
+	/// The selected button's GameObject name is saved as "Level" when the button is clicked, so a
+	/// tap elsewhere during the 4 s wait changes nothing.
 	/// </summary>
 	public IEnumerator loadlevels()
 	{
+		PlayerPrefs.SetString("Level",EventSystem.current.currentSelectedGameObject.name);
 		yield return new WaitForSeconds(4f);
 		
-		PlayerPrefs.SetString("Level",EventSystem.current.currentSelectedGameObject.name);
 		// Loads scene build index 1.
 		Application.LoadLevel(1);
 		
@@ -377,7 +383,9 @@ public class Main_Menu : MonoBehaviour {
 		Admob.Instance ().removeNativeBanner ("SLS");
 		Admob.Instance().removeBanner ("BL");
 		Admob.Instance().removeBanner ("BL1");
-		Admob.Instance().showBannerRelative (AdSize.Banner, AdPosition.TOP_CENTER, 0, "BC");
+		if (PlayerPrefs.GetInt ("Ads") != 1) {
+			Admob.Instance().showBannerRelative (AdSize.Banner, AdPosition.TOP_CENTER, 0, "BC");
+		}
 
 
 		if (PlayerPrefs.GetInt ("Ads")  != 1) {

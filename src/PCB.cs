@@ -87,8 +87,9 @@ public class PCB : MonoBehaviour {
 			for(int l = 0; l < chain.Length ; l++)
 			{
 				
-				// A breakForce of 0 lets each chain joint break under any force.
-				chain[l].breakForce = 0f;
+				// A breakForce of 0 lets each chain joint break under any force; the joint that broke is gone.
+				if(chain[l] != null)
+					chain[l].breakForce = 0f;
 				
 			}
 			Destroy(gameObject);

@@ -49,6 +49,13 @@ namespace UnityEngine
             if (pendingLevel >= 0) { int index = pendingLevel; pendingLevel = -1; Load(index); }
         }
 
+        /// <summary>A joint breaks: OnJointBreak goes to its object, and the joint is gone at once.</summary>
+        public static void Break(CharacterJoint joint, float force)
+        {
+            joint.gameObject.SendMessage("OnJointBreak", force);
+            Kill(joint);
+        }
+
         public static void Run(float seconds)
         {
             for (int n = (int)System.Math.Round(seconds / Step); n > 0; n--) Frame();
@@ -275,7 +282,13 @@ namespace UnityEngine
     public class MeshRenderer : Component { public bool enabled = true; public Material[] sharedMaterials = { }; }
     public class Material : Object { public Texture mainTexture; }
     public class Texture : Object { }
-    public class CharacterJoint : Component { public float breakForce = float.PositiveInfinity; }
+    public class CharacterJoint : Component
+    {
+        float force = float.PositiveInfinity;
+        /// <summary>As in Unity, writing to a joint that is gone throws.</summary>
+        public float breakForce { get => force; set => force = destroyed ? throw new MissingReferenceException() : value; }
+    }
+    public class MissingReferenceException : System.Exception { }
     public class HingeJoint : Component { }
 
     /// <summary>Moves its object straight toward destination at speed per second; there is no path to plan.</summary>

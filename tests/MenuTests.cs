@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class MenuTests : Game
@@ -85,19 +86,19 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void Ads_at_one_hold_back_the_ads_where_the_code_checks_it()
+    public void Ads_at_one_hold_back_every_ad()
     {
         PlayerPrefs.SetInt("Ads", 1);
         Program.Start();
-        Act("wait 4", "Play", "CSB");
-        Assert.Equal(new[] { "BC" }, Banners);
-        Act("Levels 1");
-        Assert.Empty(Banners.Concat(NativeBanners));
-        Act("wait 4.1", "finish", "wait 8.1");
+        foreach (var steps in new[] { "wait 4,Play,CSNext,LSB", "CSNext,Levels 1", "wait 4.1,Pause", "Resume,finish,wait 8.1" })
+        {
+            Act(steps.Split(','));
+            Assert.Empty(Banners.Concat(NativeBanners));
+        }
         Assert.True(Active("WinPanel"));
-        Assert.Empty(Banners.Concat(NativeBanners));
         Assert.DoesNotContain("admob interstitial", Said);
         Assert.DoesNotContain("Unity Ads video", Said);
+        Assert.DoesNotContain("StartApp splash", Said);
     }
 
     [Fact]
@@ -105,6 +106,7 @@ public class MenuTests : Game
     {
         Program.Start();
         Act("wait 4", "Levels 7");
+        EventSystem.current.currentSelectedGameObject = null;
         Assert.True(Active("loadingFinal"));
         Assert.Equal(new[] { "LN", "LNL", "LNL2" }, NativeBanners);
         Act("wait 3.9");

@@ -84,6 +84,8 @@ public class RaceTests : Game
     public void A_snapped_chain_blows_both_cars_apart_and_shows_the_loss_panel_at_six_seconds()
     {
         Race("3");
+        var enemyParts = Object.FindObjectOfType<ECB>().transform;
+        Object.Instantiate(enemyParts.gameObject, enemyParts.position, enemyParts.rotation);
         Act("wait 9", "snap");
         Assert.Null(Object.FindObjectOfType<PCB>());
         Assert.Null(Object.FindObjectOfType<ECB>());
