@@ -5,7 +5,7 @@ public class Camerangles : MonoBehaviour {
     Camera cam;
     public bool temp;
     Transform player;
-    bool temp2;
+    bool firstContact;
 
 	/// <summary>
 	/// The child camera stays off until the player drives through this trigger.
@@ -13,7 +13,7 @@ public class Camerangles : MonoBehaviour {
 	void Start () {
         cam = GetComponentInChildren<Camera>();
         cam.enabled = false;
-        temp2 = true;
+        firstContact = true;
 	}
 	
 	void Update () {
@@ -25,7 +25,7 @@ public class Camerangles : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (temp2 && other.tag == "Player")
+        if (firstContact && other.tag == "Player")
         {
             player = other.GetComponent<Transform>();
             // WaitForSeconds uses scaled time, so at 0.5 the 1.5 s wait below lasts about 3 real
@@ -35,7 +35,7 @@ public class Camerangles : MonoBehaviour {
             cam.enabled = true;
             StartCoroutine(Action());
             // One-shot: further Player contacts are ignored until the object is destroyed.
-            temp2 = false;
+            firstContact = false;
         }
     }
 

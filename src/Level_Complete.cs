@@ -3,12 +3,12 @@ using UnityEngine;
 public class Level_Complete : MonoBehaviour {
     
     Level_Manager Manager;
-    bool temp;
+    bool firstContact;
 
     // Use this for initialization
     void Start () {
         Manager = FindObjectOfType<Level_Manager>();
-        temp = true;
+        firstContact = true;
 	}
 	
 	// Update is called once per frame
@@ -18,11 +18,11 @@ public class Level_Complete : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // temp makes the finish trigger start Complete only once per level load.
-        if (temp && other.tag == "Player")
+        // firstContact makes the finish trigger start Complete only once per level load.
+        if (firstContact && other.tag == "Player")
         {
             StartCoroutine(Manager.Complete());
-            temp = false;
+            firstContact = false;
         }
     }
 }

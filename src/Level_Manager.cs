@@ -22,7 +22,7 @@ public class Level_Manager : MonoBehaviour {
     /// Lets the failure sequence run once; Complete clears it so a loss after the finish is
     /// ignored.
     /// </summary>
-    bool temp;
+    bool canFail;
 
     public GameObject[] Levels;
 
@@ -42,19 +42,19 @@ public class Level_Manager : MonoBehaviour {
     /// While true, Update holds the opponent's brake every frame; Complete sets it for three
     /// seconds.
     /// </summary>
-    bool temp2;
+    bool brakeOpponent;
     /// <summary>
-    /// failbool and combool let the loss and win ads show at most once per level load.
+    /// failAdsDue and completeAdsDue let the loss and win ads show at most once per level load.
     /// </summary>
-    bool failbool;
-    bool combool;
+    bool failAdsDue;
+    bool completeAdsDue;
 
     public Text Startimage;
 
     void Awake()
     {
-        failbool = true;
-        combool = true;
+        failAdsDue = true;
+        completeAdsDue = true;
         admob.Admob.Instance().removeNativeBanner("SNL");
         admob.Admob.Instance().removeNativeBanner("LNL");
         admob.Admob.Instance().removeNativeBanner("LNL2");
@@ -158,7 +158,7 @@ public class Level_Manager : MonoBehaviour {
         // Fail is static and survives a scene reload, so a previous loss would otherwise end the
         // new race at once.
         Fail = false;
-        temp = true;
+        canFail = true;
 
         Camrotate = FindObjectOfType<RG_RotateAround>();
         Camrotate.enabled = false;
@@ -185,16 +185,16 @@ public class Level_Manager : MonoBehaviour {
     {
         // On the first frame of a loss, both cars are lifted 0.4 units and spun in opposite
         // directions.
-        if (Fail && temp)
+        if (Fail && canFail)
         {
             StartCoroutine(Failed());
             player.gameObject.GetComponent<Transform>().position = new Vector3(player.gameObject.GetComponent<Transform>().position.x, player.gameObject.GetComponent<Transform>().position.y + 0.4f, player.gameObject.GetComponent<Transform>().position.z);
             player.gameObject.GetComponent<Transform>().Rotate(new Vector3(player.gameObject.GetComponent<Transform>().rotation.x, -450, player.gameObject.GetComponent<Transform>().rotation.z + 70));
             Opponent.gameObject.GetComponent<Transform>().position = new Vector3(Opponent.gameObject.GetComponent<Transform>().position.x, Opponent.gameObject.GetComponent<Transform>().position.y + 0.4f, Opponent.gameObject.GetComponent<Transform>().position.z);
             Opponent.gameObject.GetComponent<Transform>().Rotate(new Vector3(Opponent.gameObject.GetComponent<Transform>().rotation.x, 450, Opponent.gameObject.GetComponent<Transform>().rotation.z - 70));
-            temp = false;
+            canFail = false;
         }
-        if (temp2)
+        if (brakeOpponent)
         {
             Opponent.GetComponent<RCC_CarControllerV3>().brakeInput = 1f;
         }
@@ -246,18 +246,18 @@ public class Level_Manager : MonoBehaviour {
 
     public IEnumerator Complete()
     {
-        // After a loss has started, reaching the finish does nothing; clearing temp blocks a later
-        // loss.
+        // After a loss has started, reaching the finish does nothing; clearing canFail blocks a
+        // later loss.
         if (!Fail)
         {
-            temp = false;
+            canFail = false;
             // Sound is set to 1 on pause and end screens; Resume, Restart and Home set it back to
             // 0 only when Main_Menu.Sound is false.
             PlayerPrefs.SetInt("Sound", 1);
             Panels[0].SetActive(false);
             Camrotate.enabled = true;
 
-            temp2 = true;
+            brakeOpponent = true;
 
             yield return new WaitForSeconds(1.0f);
             Destroy(Opponent.GetComponent<RCC_AICarController>());
@@ -268,14 +268,14 @@ public class Level_Manager : MonoBehaviour {
             // The opponent brakes for these 3 s, and the win panel appears 8 s after the finish.
             yield return new WaitForSeconds(3.0f);
 
-            temp2 = false;
+            brakeOpponent = false;
 
             yield return new WaitForSeconds(4.0f);
             Panels[2].SetActive(true);
 
             // An "Ads" value of 1 turns off these end-of-race ads. On a win, Unity Ads is tried
             // first, then Heyzap, then StartApp.
-            if(combool == true && PlayerPrefs.GetInt("Ads") != 1)
+            if(completeAdsDue == true && PlayerPrefs.GetInt("Ads") != 1)
             {
                 if (Advertisement.IsReady())
                 {
@@ -298,7 +298,7 @@ public class Level_Manager : MonoBehaviour {
                 admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_RIGHT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "C1");
                 admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_LEFT, 0, "BC");
                 admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_RIGHT, 0, "BC1");
-                combool = false;
+                completeAdsDue = false;
             }
 
             // Levels 1 to 8 give n × 1000 XP and 9 and 10 give 10000, added again on every win.
@@ -423,7 +423,7 @@ public class Level_Manager : MonoBehaviour {
         yield return new WaitForSeconds(3.0f);
         Panels[3].SetActive(true);
 
-        if (failbool == true && PlayerPrefs.GetInt("Ads") != 1)
+        if (failAdsDue == true && PlayerPrefs.GetInt("Ads") != 1)
         {
             if (Heyzap.HZInterstitialAd.IsAvailable())
                 Heyzap.HZInterstitialAd.Show();
@@ -441,7 +441,7 @@ public class Level_Manager : MonoBehaviour {
             admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize(280, 135), admob.AdPosition.BOTTOM_RIGHT, 0, "YOUR_ADMOB_NATIVE_UNIT_ID", "F1");
             admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_LEFT, 0, "BF");
             admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_RIGHT, 0, "BF1");
-            failbool = false;
+            failAdsDue = false;
         }
     }
 

@@ -26,7 +26,7 @@ public class Main_Menu : MonoBehaviour {
 	public AudioSource b1;
 	public AudioSource b2;
 	public AudioSource w1;
-	bool l;
+	bool splashShowing;
 	public Text Money ;
 	public bool s;
 	public GameObject S_on;
@@ -46,7 +46,7 @@ public class Main_Menu : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		l = true;
+		splashShowing = true;
 		// carno and Ecarno hold the next car to show, not the current one. Play sets both choices
 		// to car 1, so the first tap moves to car 2.
 		carno = 2;
@@ -118,14 +118,14 @@ public class Main_Menu : MonoBehaviour {
 	void Update () {
 
 		// LT counts the splash down. After 4 s the loading panel is swapped for the main panel,
-		// and l stops the swap from repeating.
+		// and splashShowing stops the swap from repeating.
 		LT -= Time.deltaTime;
 
-		if(LT<0f && l )
+		if(LT<0f && splashShowing )
 		{
 			LoadingStart.SetActive(false);
 			MainPanel.SetActive(true);
-			l=false;
+			splashShowing=false;
 		}
 
 		// Money, the sound buttons and the purchase panels are re-read from PlayerPrefs every

@@ -4,10 +4,10 @@ using UnityEngine.Advertisements;
 public class OnJointBreaks : MonoBehaviour {
 
 	public GameObject Sparks;
-	static bool temp;
+	static bool firstBreak;
 	// Use this for initialization
 	void Start () {
-		temp = true;
+		firstBreak = true;
 	
 	}
 	
@@ -19,18 +19,18 @@ public class OnJointBreaks : MonoBehaviour {
 
 
 	/// <summary>
-	/// temp is static, so only the first joint break across all instances triggers the blast and
-	/// failure.
+	/// firstBreak is static, so only the first joint break across all instances triggers the blast
+	/// and failure.
 	/// </summary>
 	void OnJointBreak(float breakForce) {
 		
-		if(temp)
+		if(firstBreak)
 		{
 			PCB.blast = true;
 			ECB.Eblast =true;
 			
 			Level_Manager.Fail = true;
-			temp = false;	
+			firstBreak = false;	
 		}	
 		
 	} 
