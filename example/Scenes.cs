@@ -68,7 +68,6 @@ public static class Scenes
         new GameObject("ChainEnd") { tag = "End" }.AddComponent<MeshRenderer>();
         new GameObject("PD1") { tag = "PD1" }.AddComponent<Rigidbody>().isKinematic = true;
         new GameObject("PD2") { tag = "PD2" }.AddComponent<Rigidbody>().isKinematic = true;
-        new GameObject("Hinge").AddComponent<HingeJoint>();
 
         var camera = new GameObject("MainCamera");
         camera.AddComponent<Camera>();

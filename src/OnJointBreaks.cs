@@ -39,7 +39,7 @@ public class OnJointBreaks : MonoBehaviour {
 
 	void OnCollisionEnter(Collision col)
 	{
-		GameObject spks =Instantiate(Sparks,transform.position,transform.rotation)as GameObject;
+		Instantiate(Sparks,transform.position,transform.rotation);
 
 	}
 

@@ -39,7 +39,6 @@ public class PCB : MonoBehaviour {
 		// blast is static, so it is cleared here to stop a value left from an earlier scene from
 		// firing at once.
 		blast = false;
-		HingeJoint sd = FindObjectOfType <HingeJoint>();
 
 	}
 	

@@ -289,7 +289,6 @@ namespace UnityEngine
         public float breakForce { get => force; set => force = destroyed ? throw new MissingReferenceException() : value; }
     }
     public class MissingReferenceException : System.Exception { }
-    public class HingeJoint : Component { }
 
     /// <summary>Moves its object straight toward destination at speed per second; there is no path to plan.</summary>
     public class NavMeshAgent : Behaviour
